@@ -9,7 +9,7 @@ public class BeatInput
     {
         List<Beat> beatList = new List<Beat>();
         //Generate the list of beats from a stream. Uses TimeStampCapture0 as the default (with hardCoded 1 second time window)
-		using (StreamReader sr = new StreamReader("TimeStampCapture0.txt"))
+		using (StreamReader sr = new StreamReader("timeStampCapture0.txt"))
 		{
 			int index = 0;
 			while (!sr.EndOfStream)

@@ -44,7 +44,7 @@ public class BeatMaster : MonoBehaviour
     public float pointsPerHit;
     public float pointsPerMiss;
     public float failureThreshold;
-    private float currentMultiplier;
+    private float currentMultiplier = 1;
     public float currentScore;
     private int totalErrors;
     private int totalNotesHit;
@@ -146,6 +146,7 @@ public class BeatMaster : MonoBehaviour
                     beatPool.Push(item);
                 activeDisplay.Clear();
                 nextBeatDisplay = 0;
+                nextBeatIndex = 0;
 
                 for (int j = 0; j < 49; j++)
                 {
