@@ -52,8 +52,6 @@ namespace UnityEngine
             awoken.Clear();
             started.Clear();
             Time.time = 0;
-            Time.deltaTime = 0;
-            Input.down.Clear();
         }
 
         //Runs the frame at this time, with the keys and buttons that went down in it and a mouse click, if any
