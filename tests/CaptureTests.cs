@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -29,13 +30,25 @@ public class CaptureTests
     [Fact]
     public void TheGameReadsACapturedChartOneBeatALine()
     {
-        GameTests.Play("0 Backspace\n1 Space\n2 Space\n3 Space\n4 Space\n5 Space\n6 Return");
+        //Where the locale writes a comma for the decimal point; a blank line ends the file
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        GameTests.Play("0 Backspace\n1 Space\n2 Space\n3.5 Space\n4 Space\n5 Space\n6 Return");
+        File.AppendAllText("timeStampCapture0.txt", "\n");
         List<Beat> beats = BeatInput.GetBeatInput();
+        CultureInfo.CurrentCulture = culture;
 
         Assert.Equal(5, beats.Count);
         Assert.Equal(new[] { Beat.Direction.up, Beat.Direction.down, Beat.Direction.left, Beat.Direction.right, Beat.Direction.up },
             beats.ConvertAll(beat => beat.dir));
-        Assert.Equal(3f, beats[2].timeStamp, 3);
+        Assert.Equal(3.5f, beats[2].timeStamp, 3);
         Assert.All(beats, beat => Assert.Equal(1f, beat.timeWindow));
+
+        Program.BuildGame();
+        GameTests.Play("0 A\n3.6 show");
+        Assert.Equal(BeatMaster.PlayState.Play, GameObject.FindGameObjectWithTag("BeatMaster").GetComponent<BeatMaster>().curState);
     }
 }

@@ -96,6 +96,22 @@ public class GameTests
     }
 
     [Fact]
+    public void APressScoresOneBeatOnceAndLeavesNoEarlierBeatUnscored()
+    {
+        //The first two beats due together, the third and fourth both down
+        Play("0 A\n3.5 show");
+        master.beats[1].timeStamp = master.beats[0].timeStamp;
+        master.beats[2].dir = master.beats[3].dir = Beat.Direction.down;
+
+        Play("4.55 Down\n4.6 Down");
+        Assert.Equal(0, master.currentScore);
+        Play("5.2 show");
+        Assert.Equal(-1, master.currentScore);
+        Play("6.5 Down");
+        Assert.Equal(0, master.currentScore);
+    }
+
+    [Fact]
     public void TheLaneScrollsReddensInTheWindowAndRecyclesDisplays()
     {
         Play("0 A\n3.5 show");
@@ -140,6 +156,10 @@ public class GameTests
 
         Play("6 show");
         Assert.Empty(Shown("Tomato(Clone)"));
+        int pooled = 0;
+        while (master.tomatoPool.Pop() != null)
+            pooled++;
+        Assert.Equal(master.tomatoPool.maxCapacity, pooled);
     }
 
     [Fact]

@@ -89,7 +89,7 @@ public class TomatoScript : MonoBehaviour
 				particles.Emit(10);
 			}
 		}
-		else if(Time.time>startTime+splatTime)//Stays splatted for a while, then goes back into the pool.
+		else if(render.enabled && Time.time>startTime+splatTime)//Stays splatted for a while, then goes back into the pool.
 		{
 			render.color=Color.clear;
 			master.tomatoPool.Push(gameObject);

@@ -8,7 +8,7 @@ public class Beat {
 	public float timeWindow;
 	public Direction dir;
 	
-	private bool activated;
+	public bool activated;
 	
 	public Beat(float t, float tw, Direction d)
 	{
@@ -29,7 +29,7 @@ public class Beat {
 	
 	public bool IsExpired(float songStartTime)
 	{
-		return Time.time-songStartTime > timeStamp+timeWindow;
+		return !activated && Time.time-songStartTime > timeStamp+timeWindow;
 	}
 
 	private string GetDirectionBinding()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -15,7 +16,9 @@ public class BeatInput
 			while (!sr.EndOfStream)
 			{
 				string line = sr.ReadLine();
-				float time = Convert.ToSingle(line);
+				if (line.Trim().Length == 0)
+					continue;
+				float time = Convert.ToSingle(line, CultureInfo.InvariantCulture);
                 beatList.Add(new Beat(time, 1f, (Beat.Direction)(index%4)));
                 index++;
 			}

@@ -147,8 +147,10 @@ public class BeatMaster : MonoBehaviour
                 activeDisplay.Clear();
                 nextBeatDisplay = 0;
                 nextBeatIndex = 0;
+                foreach (Beat b in beats)
+                    b.activated = false;
 
-                for (int j = 0; j < 49; j++)
+                for (int j = 0; j < 49 && j < beats.Count; j++)
                 {
                     GameObject beatDisplay = beatPool.Pop();
 
@@ -206,9 +208,10 @@ public class BeatMaster : MonoBehaviour
         for (int i = 0; i < 4 && nextBeatIndex + i < beats.Count; i++)
         {
 
-            if (beats[nextBeatIndex + i].IsInTimeWindow(songStartTime) && beats[nextBeatIndex + i].IsButtonPressed())
+            if (!beats[nextBeatIndex + i].activated && beats[nextBeatIndex + i].IsInTimeWindow(songStartTime) && buttonPressHash[beats[nextBeatIndex + i].dir])
             {
                 hits++;
+                beats[nextBeatIndex + i].activated = true;
                 currentScore += currentMultiplier * pointsPerHit;
                 currentMultiplier++;
 
@@ -228,7 +231,8 @@ public class BeatMaster : MonoBehaviour
         }
 
         //Since we may have missed some things, adjust the index to compensate
-        nextBeatIndex += hits;
+        while (nextBeatIndex < beats.Count && beats[nextBeatIndex].activated)
+            nextBeatIndex++;
     }
 
     private void SetBeatDisplay(ref GameObject beatDisplay, Beat b)

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 
@@ -55,7 +56,7 @@ public class TimeCaptureUtil : MonoBehaviour
         {
             foreach (float time in timeStamps)
             {
-                fileWrite.WriteLine(time);
+                fileWrite.WriteLine(time.ToString(CultureInfo.InvariantCulture));
             }
         }
     }
