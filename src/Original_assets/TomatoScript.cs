@@ -75,7 +75,7 @@ public class TomatoScript : MonoBehaviour
 			transform.localScale=new Vector3(scale,scale,1);
 			
 			//Go from start to target in specific curve style.
-			transform.position = (Vector3)Bezier((Time.time-startTime)/travelTime,startPosition,midPoint,targetPosition);
+			transform.position = Bezier((Time.time-startTime)/travelTime,startPosition,midPoint,targetPosition);
 			
 			transform.Rotate(Vector3.forward,rotationSpeed);
 			

@@ -283,9 +283,9 @@ public class BeatMaster : MonoBehaviour
 
             if (bDisplay.assignedBeat.IsInTimeWindow(songStartTime))
             {
-                float index=Mathf.Abs(Time.time-songStartTime-bDisplay.assignedBeat.timeStamp)/
+                float windowOffset=Mathf.Abs(Time.time-songStartTime-bDisplay.assignedBeat.timeStamp)/
                     bDisplay.assignedBeat.timeWindow;
-                rend.color = Color.Lerp(Color.red, Color.black, index);
+                rend.color = Color.Lerp(Color.red, Color.black, windowOffset);
             }
             else
                 rend.color = Color.black;
