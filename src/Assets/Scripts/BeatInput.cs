@@ -16,7 +16,7 @@ public class BeatInput
 			while (!sr.EndOfStream)
 			{
 				string line = sr.ReadLine();
-				if (line.Trim().Length == 0)
+				if (string.IsNullOrWhiteSpace(line))
 					continue;
 				float time = Convert.ToSingle(line, CultureInfo.InvariantCulture);
                 beatList.Add(new Beat(time, 1f, (Beat.Direction)(index%4)));
